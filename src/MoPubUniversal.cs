@@ -1,6 +1,16 @@
 using UnityEngine;
 using System;
 
+public enum MoPubAdPos
+{
+	TopLeft, TopCenter, TopRight, Centered, BottomLeft, BottomCenter, BottomRight
+}
+
+public enum MoPubAdType
+{
+	Phone320x50, Tablet300x250, Tablet728x90, Tablet160x600
+}
+
 public class MoPubUniversal : MonoBehaviour 
 {
 		static bool canShowInterstitial;
