@@ -82,7 +82,7 @@ public class MoPubUniversal : MonoBehaviour
 
 		public static bool IsTablet()
 		{
-				// Tablet means a diagonal over 6 inches and a width over 728 pixels. For example,
+				// Tablet means a diagonal over 6 inches and a width of at least 728 pixels. For example,
 				// 1280x800 at 213 dpi gives about 6.0 by 3.76 inches, a diagonal of about 7.1, so
 				// it counts as a tablet.
 				return GetScreenInchSize() > 6 && CanFitTabletBanner();
@@ -190,6 +190,7 @@ public class MoPubUniversal : MonoBehaviour
 				MoPubAndroidManager.onVideoAdFinishedEvent += videoAdFinished;
 				MoPubAndroidManager.onShowOrderReceivedEvent += showOrderReceived;
 				MoPubAndroidManager.onNetworkStateChangedEvent += ConnectionAvailableState;
+				MoPubAndroidManager.onForceAdColonyRequestEvent += forceAdColonyRequest;
 		}
 		
 		void OnEnable ()
@@ -214,6 +215,7 @@ public class MoPubUniversal : MonoBehaviour
 			MoPubAndroidManager.onVideoAdFinishedEvent -= videoAdFinished;
 			MoPubAndroidManager.onShowOrderReceivedEvent -= showOrderReceived;
 			MoPubAndroidManager.onNetworkStateChangedEvent -= ConnectionAvailableState;
+			MoPubAndroidManager.onForceAdColonyRequestEvent -= forceAdColonyRequest;
         }
 		
 		static void ConnectionAvailableState(string isConnectionAvailable)
@@ -405,9 +407,8 @@ public class MoPubUniversal : MonoBehaviour
 	public static bool CanFitTabletBanner()
 	{
 			bool canFit = false;
-			// The test is strictly greater, so a screen exactly 728 pixels wide gets the phone
-			// banner.
-			if(Screen.width > 728)
+			// A screen at least 728 pixels wide fits the 728x90 banner.
+			if(Screen.width >= 728)
 			{
 					canFit = true;
 			}		

@@ -18,6 +18,7 @@ public class MoPubAndroidManager : MonoBehaviour
 	public static event Action<string> onVideoAdFinishedEvent;
 	public static event Action<string> onShowOrderReceivedEvent;
 	public static event Action<string> onNetworkStateChangedEvent;
+	public static event Action onForceAdColonyRequestEvent;
 
 	public void onAdLoaded(string value)
 	{
@@ -77,5 +78,10 @@ public class MoPubAndroidManager : MonoBehaviour
 	public void onNetworkStateChanged(string value)
 	{
 		if (onNetworkStateChangedEvent != null) onNetworkStateChangedEvent(value);
+	}
+
+	public void onForceAdColonyRequest(string value)
+	{
+		if (onForceAdColonyRequestEvent != null) onForceAdColonyRequestEvent();
 	}
 }
