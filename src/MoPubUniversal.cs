@@ -22,6 +22,8 @@ public class MoPubUniversal : MonoBehaviour
 		static string interstitialOrderNo;
 		static bool videoInterstitialEnabled = true;
 		static bool aggresiveAdsEnabled;
+		// Init and each enabled component count as one listener; the handlers are added once.
+		static int listeners;
 		
 		public static event Action InterstitialReceivedEvent;
 		public static event Action InterstitialReceiveFailedEvent;
@@ -177,6 +179,7 @@ public class MoPubUniversal : MonoBehaviour
 		
 		static void ListenForEvents()
 		{	
+				if(listeners++ > 0) return;
 				Debug.Log("Listen for events");
         		MoPubAndroidManager.onAdLoadedEvent += adViewDidLoadAd;
 				MoPubAndroidManager.onAdFailedEvent += adViewDidFailToLoadAd;
@@ -199,9 +202,10 @@ public class MoPubUniversal : MonoBehaviour
 		}
 	
 		
-        // Removes event handlers while this object is disabled.
+        // Removes event handlers once no listener is left; Init's listener is never released.
         void OnDisable()
         {
+			if(--listeners > 0) return;
 			// Remove all event handlers
 			MoPubAndroidManager.onAdLoadedEvent -= adViewDidLoadAd;
 			MoPubAndroidManager.onAdFailedEvent -= adViewDidFailToLoadAd;
@@ -250,14 +254,14 @@ public class MoPubUniversal : MonoBehaviour
 							}
 							
 							/// Variant order check
-							if(orderArray[1] != null && orderArray[2] != null)
+							if(orderArray.Length > 2 && orderArray[1] != null && orderArray[2] != null)
 							{
 									interstitialOrderNo = orderArray[1];
 									videoInterstitialOrderNo = orderArray[2];
 							}
 							
 							// Get aggresive ads key
-							if(orderArray[3] != null && orderArray[3].Equals("true"))
+							if(orderArray.Length > 3 && orderArray[3] != null && orderArray[3].Equals("true"))
 							{
 									aggresiveAdsEnabled = true;
 							}

@@ -137,7 +137,14 @@ public class MoPubUniversalTests
 		Assert.Equal("1", PlayerPrefs.GetString("interstitialOrderNo", null));
 		Assert.Equal("2", PlayerPrefs.GetString("videoInterstitialOrderNo", null));
 		Assert.True(MoPubUniversal.IsAggresiveAdsEnabled());
-		Assert.Equal(new[] { "true|2|1|false", "false|1|2|true", "none" }, events);
+		ReceiveOrder("true|2|1");
+		ReceiveOrder("false|1");
+
+		Assert.Equal("2", PlayerPrefs.GetString("interstitialOrderNo", null));
+		Assert.Equal("1", PlayerPrefs.GetString("videoInterstitialOrderNo", null));
+		Assert.Equal("False", PlayerPrefs.GetString("videoInterstitialEnabled", null));
+		Assert.False(MoPubUniversal.IsAggresiveAdsEnabled());
+		Assert.Equal(new[] { "true|2|1|false", "false|1|2|true", "none", "true|2|1", "false|1" }, events);
 	}
 
 	[Fact]
@@ -169,10 +176,10 @@ public class MoPubUniversalTests
 	}
 
 	[Fact]
-	public void ComponentListensWhileEnabled()
+	public void ComponentBesideInitListensOnce()
 	{
 		MoPubUniversal component = new GameObject("game").AddComponent<MoPubUniversal>();
-		Assert.Equal(2, CountInterstitialsReceived());
+		Assert.Equal(1, CountInterstitialsReceived());
 
 		Object.Destroy(component);
 		Assert.Equal(1, CountInterstitialsReceived());
