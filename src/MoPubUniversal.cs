@@ -53,7 +53,7 @@ public class MoPubUniversal : MonoBehaviour
 						
 						// An existing manager is reused so that only one object receives the
 						// native callbacks.
-						MoPubAndroidManager manager = (MoPubAndroidManager)FindObjectOfType<MoPubAndroidManager>();
+						MoPubAndroidManager manager = FindObjectOfType<MoPubAndroidManager>();
 						
 						if(manager == null)
 						{
@@ -164,7 +164,6 @@ public class MoPubUniversal : MonoBehaviour
 		if (IsInterstitialReady(adUnitId)) {  isInGame = true;
 						MoPubAndroid.showInterstitialAd (adUnitId);}
 				else if(IsVideoNIReady() && isInGame && videoInterstitialEnabled) ShowVideoNI();
-				return;
 		}
 		
 		public static string GetVideoAdsRewardAmount()
